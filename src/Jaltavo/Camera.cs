@@ -1,3 +1,4 @@
+using Jaltavo = Apex.Apexhelper;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;

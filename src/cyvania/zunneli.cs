@@ -1,3 +1,4 @@
+using Jaltavo = Apex.Apexhelper;
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;

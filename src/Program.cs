@@ -1,0 +1,10 @@
+namespace cyvania
+{
+	static class Program
+	{
+		static void Main()
+		{
+			new Demo().Run();
+		}
+	}
+}
