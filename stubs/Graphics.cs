@@ -9,7 +9,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum ResourceUsage { None, AutoGenerateMipMap }
     public enum ResourceManagementMode { Automatic }
     public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred }
+    public enum SpriteSortMode { Deferred, Immediate }
     public enum SaveStateMode { SaveState }
     public enum SpriteEffects { None }
     public enum TextureFilter { Point, Linear }

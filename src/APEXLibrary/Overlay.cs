@@ -37,7 +37,7 @@ namespace Apex {
             }
             rect.X = xpos;
             rect.Y = ypos;
-            sb.Begin(blendmode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            sb.Begin(blendmode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             if (pointsampling) {
                 sb.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
                 sb.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
