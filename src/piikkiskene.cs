@@ -1,4 +1,3 @@
-using Jaltavo = Apex.Apexhelper;
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -29,7 +28,7 @@ namespace cyvania
 
             double timemult = 1.0;
 
-            float blackfade = 1.0f - (float)Jaltavo.clamp(t-8.5, 0, 1);
+            float blackfade = 1.0f - (float)Apexhelper.clamp(t-8.5, 0, 1);
             float wobblebam = (float)Math.Pow(Math.Cos(t*Math.PI*32)*0.5+0.5, 32);
             if(close) wobblebam = 0;
             if(t < 0) wobblebam = 0;
@@ -53,12 +52,12 @@ namespace cyvania
             Rand.seed = 28896;
             
             rendertarget.Set();
-            Jaltavo.Graphics.Clear(Color.Red);
+            Apexhelper.Graphics.Clear(Color.Red);
 
-            Jaltavo.Graphics.RenderState.CullMode = CullMode.CullClockwiseFace;
-            Jaltavo.Graphics.RenderState.AlphaBlendEnable = false;
-            Jaltavo.Graphics.RenderState.DepthBufferEnable = true;
-            Jaltavo.Graphics.RenderState.MultiSampleAntiAlias = false;
+            Apexhelper.Graphics.RenderState.CullMode = CullMode.CullClockwiseFace;
+            Apexhelper.Graphics.RenderState.AlphaBlendEnable = false;
+            Apexhelper.Graphics.RenderState.DepthBufferEnable = true;
+            Apexhelper.Graphics.RenderState.MultiSampleAntiAlias = false;
 
             cam.Position = new Vector3(
                 (float)(Math.Sin(t*Rand.ranf()*24*timemult+g+Math.Sin(t*Rand.ranf()*12*timemult))*al_comp),
@@ -127,7 +126,7 @@ namespace cyvania
             wobbleeffect.Parameters["wobblepow2"].SetValue(0.1f);
             wobbleeffect.Parameters["wobblefrq"].SetValue(60f);
             wobbleeffect.CurrentTechnique = wobbleeffect.Techniques["plaa"];
-            Jaltavo.Graphics.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
+            Apexhelper.Graphics.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
             noiseball.Draw(wobbleeffect);
 
             if (t < 0)
@@ -154,8 +153,8 @@ namespace cyvania
             if (t >= 0)
             {
                 float br = 0.4f-(float)Math.Pow((t*16)%1,2)*0.2f;
-                float raja1 = (float)Jaltavo.clamp(t*2, 0,1);
-                float raja2 = (float)Jaltavo.clamp((t-8.5)*2,0,1);
+                float raja1 = (float)Apexhelper.clamp(t*2, 0,1);
+                float raja2 = (float)Apexhelper.clamp((t-8.5)*2,0,1);
                 Color cl = new Color((byte)(br*255),(byte)(br*255),(byte)(br*255));
 
                 shared.leiskafx.Parameters["raja1"].SetValue(raja1);
@@ -171,7 +170,7 @@ namespace cyvania
                     shared.neuropol.blend = SpriteBlendMode.Additive;
                     shared.neuropol.color = cl;
                     shared.neuropol.Print(String.Format("{0:0.0000}",t),
-                        new Vector2(0.075f*Jaltavo.Resolution.X, 0.875f*Jaltavo.Resolution.Y), 0.15f, false);
+                        new Vector2(0.075f*Apexhelper.Resolution.X, 0.875f*Apexhelper.Resolution.Y), 0.15f, false);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using Jaltavo = Apex.Apexhelper;
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -31,12 +30,12 @@ namespace cyvania
             Rand.seed = 1337020048;
             
             rendertarget.Set();
-            Jaltavo.Graphics.Clear(Color.Red);
+            Apexhelper.Graphics.Clear(Color.Red);
 
-            Jaltavo.Graphics.RenderState.CullMode = CullMode.CullClockwiseFace;
-            Jaltavo.Graphics.RenderState.AlphaBlendEnable = false;
-            Jaltavo.Graphics.RenderState.DepthBufferEnable = true;
-            Jaltavo.Graphics.RenderState.MultiSampleAntiAlias = false;
+            Apexhelper.Graphics.RenderState.CullMode = CullMode.CullClockwiseFace;
+            Apexhelper.Graphics.RenderState.AlphaBlendEnable = false;
+            Apexhelper.Graphics.RenderState.DepthBufferEnable = true;
+            Apexhelper.Graphics.RenderState.MultiSampleAntiAlias = false;
 
             cam.Position = new Vector3((float)(Math.Sin(t*Rand.ranf()*32+g)*(0.15+wobbleamp)),
                 (float)(Math.Sin(t*Rand.ranf()*32+g)*(0.15+wobbleamp)),
@@ -102,7 +101,7 @@ namespace cyvania
             wobbleeffect.Parameters["wobblepow2"].SetValue(0.1f);
             wobbleeffect.Parameters["wobblefrq"].SetValue(60f);
             wobbleeffect.CurrentTechnique = wobbleeffect.Techniques["plaa"];
-            Jaltavo.Graphics.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
+            Apexhelper.Graphics.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
             shared.rippleball.Draw(wobbleeffect);
             
             shared.semrgbaeffect.CurrentTechnique = shared.semrgbaeffect.Techniques["sem_hue"];
@@ -116,9 +115,9 @@ namespace cyvania
             shared.postprocess_dof(rendertarget, dof, t);
 
             float br = 0.4f-(float)Math.Pow((t*16)%1,2)*0.2f;
-            float raja1 = (float)Jaltavo.clamp(t*2, 0,1);
+            float raja1 = (float)Apexhelper.clamp(t*2, 0,1);
             Color cl = new Color((byte)(br*raja1*255),(byte)(br*raja1*255),(byte)(br*raja1*255));
-            float raja2 = (float)Jaltavo.clamp(t*2,0,1);
+            float raja2 = (float)Apexhelper.clamp(t*2,0,1);
             float raja3 = 0f;
 
             shared.leiskafx.Parameters["raja1"].SetValue(raja2);
@@ -131,12 +130,12 @@ namespace cyvania
 
             shared.neuropol.blend = SpriteBlendMode.Additive;
             shared.neuropol.color = cl;
-            shared.neuropol.Print(String.Format("{0:0.000}", Jaltavo.Campos.X),
-                new Vector2(0.125f*Jaltavo.Resolution.X, Jaltavo.Resolution.Y*0.835f), 0.125f, false);
-            shared.neuropol.Print(String.Format("{0:0.000}",Jaltavo.Campos.Y),
-                new Vector2(0.125f*Jaltavo.Resolution.X, Jaltavo.Resolution.Y*0.855f), 0.125f, false);
+            shared.neuropol.Print(String.Format("{0:0.000}", Apexhelper.Campos.X),
+                new Vector2(0.125f*Apexhelper.Resolution.X, Apexhelper.Resolution.Y*0.835f), 0.125f, false);
+            shared.neuropol.Print(String.Format("{0:0.000}",Apexhelper.Campos.Y),
+                new Vector2(0.125f*Apexhelper.Resolution.X, Apexhelper.Resolution.Y*0.855f), 0.125f, false);
             shared.neuropol.Print(String.Format("{0:0.000}",(float)(t*16)),
-                new Vector2(0.125f*Jaltavo.Resolution.X, Jaltavo.Resolution.Y*0.875f), 0.125f, false);
+                new Vector2(0.125f*Apexhelper.Resolution.X, Apexhelper.Resolution.Y*0.875f), 0.125f, false);
 
             shared.neuropol.blend = SpriteBlendMode.AlphaBlend;
             shared.neuropol.color = Color.White;

@@ -1,4 +1,3 @@
-using Jaltavo = Apex.Apexhelper;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -30,12 +29,12 @@ namespace Apex
 
         public void Calcmatrices()
         {
-            Jaltavo.Campos = Position;
+            Apexhelper.Campos = Position;
             Viewmatrix = Matrix.CreateLookAt(Position, Target, Yvector);
             Projectionmatrix = Matrix.CreatePerspectiveFieldOfView(
                 MathHelper.ToRadians(Fov),
-                (float)Jaltavo.Graphics.Viewport.Width /
-                (float)Jaltavo.Graphics.Viewport.Height,
+                (float)Apexhelper.Graphics.Viewport.Width /
+                (float)Apexhelper.Graphics.Viewport.Height,
                 Znear, Zfar);
         }
 

@@ -1,4 +1,3 @@
-using Jaltavo = Apex.Apexhelper;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -20,8 +19,8 @@ namespace Apex
 
         public Font(string name)
         {
-            font = Jaltavo.Content.Load<SpriteFont>(name);
-            fontbatch = new SpriteBatch(Jaltavo.Graphics);
+            font = Apexhelper.Content.Load<SpriteFont>(name);
+            fontbatch = new SpriteBatch(Apexhelper.Graphics);
             color = Color.White;
             rotation = 0;
             blend = SpriteBlendMode.AlphaBlend;
