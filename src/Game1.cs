@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Media;
 using System;
 
 using Apex;
-using apexvec2 = Microsoft.Xna.Framework.Vector2;
 
 namespace cyvania
 {
@@ -119,12 +118,12 @@ namespace cyvania
 
 			if (kooditila == 1)
 			{
-				shared.neuropol.Print("T: " + t, new apexvec2(60, 60 + 0), 0.125f, false);
-				shared.neuropol.Print("X: " + Apexhelper.Campos.X, new apexvec2(60, 60 + 15), 0.125f, false);
-				shared.neuropol.Print("Y: " + Apexhelper.Campos.Y, new apexvec2(60, 60 + 30), 0.125f, false);
-				shared.neuropol.Print("Z: " + Apexhelper.Campos.Z, new apexvec2(60, 60 + 45), 0.125f, false);
-				shared.neuropol.Print("V: " + Apexhelper.VC, new apexvec2(60, 60 + 60), 0.125f, false);
-				shared.neuropol.Print("F: " + Apexhelper.FC, new apexvec2(60, 60 + 75), 0.125f, false);
+				shared.neuropol.Print("T: " + t, new Vector2(60, 60 + 0), 0.125f, false);
+				shared.neuropol.Print("X: " + Apexhelper.Campos.X, new Vector2(60, 60 + 15), 0.125f, false);
+				shared.neuropol.Print("Y: " + Apexhelper.Campos.Y, new Vector2(60, 60 + 30), 0.125f, false);
+				shared.neuropol.Print("Z: " + Apexhelper.Campos.Z, new Vector2(60, 60 + 45), 0.125f, false);
+				shared.neuropol.Print("V: " + Apexhelper.VC, new Vector2(60, 60 + 60), 0.125f, false);
+				shared.neuropol.Print("F: " + Apexhelper.FC, new Vector2(60, 60 + 75), 0.125f, false);
 			}
 			
 			shared.neuropol.color=Color.White;
@@ -271,7 +270,7 @@ namespace cyvania
 
 			if (t >= 0.5 && t < 1.5)
 			{
-				apexvec2 t1 = shared.neuropol.font.MeasureString("LUMENFOLD") / 2;
+				Vector2 t1 = shared.neuropol.font.MeasureString("LUMENFOLD") / 2;
 				float bt = (float)Apexhelper.clamp(Apexhelper.saw((t - 0.5) * 2) * 2, 0, 1);
 				shared.neuropol.color = Color.White;
 				shared.neuropol.Print(shared.skramble("LUMENFOLD", bt), Apexhelper.Middle, (float)((t - 0.5) * 0.2 + 0.4), t1);
@@ -279,23 +278,23 @@ namespace cyvania
 
 			if (t >= 1.5 && t < 2.5)
 			{
-				apexvec2 t1 = shared.neuropol.font.MeasureString("LMF-06: Microdots") / 2;
+				Vector2 t1 = shared.neuropol.font.MeasureString("LMF-06: Microdots") / 2;
 				float bt = (float)Apexhelper.clamp(Apexhelper.saw((t - 1.5) * 2) * 2, 0, 1);
 				shared.neuropol.Print(shared.skramble("LMF-06: Microdots", bt), Apexhelper.Middle, (float)((t - 1.5) * 0.2 + 0.4), t1);
 			}
 
 			if (t >= 5.5 & t < 6.25)
 			{
-				shared.neuropol.Print(shared.skramble("Music", (float)Apexhelper.clamp((t - 5.500) * 4, 0, 1)), new apexvec2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.79f), 0.3f, false);
+				shared.neuropol.Print(shared.skramble("Music", (float)Apexhelper.clamp((t - 5.500) * 4, 0, 1)), new Vector2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.79f), 0.3f, false);
 				if (t >= 5.75)
-					shared.neuropol.Print(shared.skramble("Quiet Harbor & 2of7", (float)Apexhelper.clamp((t - 5.750) * 4, 0, 1)), new apexvec2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.835f), 0.4f, false);
+					shared.neuropol.Print(shared.skramble("Quiet Harbor & 2of7", (float)Apexhelper.clamp((t - 5.750) * 4, 0, 1)), new Vector2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.835f), 0.4f, false);
 			}
 
 			if (t >= 8 & t < 8.75)
 			{
-				shared.neuropol.Print(shared.skramble("Visuals", (float)Apexhelper.clamp((t - 8.000) * 4, 0, 1)), new apexvec2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.79f), 0.3f, false);
+				shared.neuropol.Print(shared.skramble("Visuals", (float)Apexhelper.clamp((t - 8.000) * 4, 0, 1)), new Vector2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.79f), 0.3f, false);
 				if (t >= 8.25)
-					shared.neuropol.Print(shared.skramble("Copper Fern", (float)Apexhelper.clamp((t - 8.250) * 4, 0, 1)), new apexvec2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.835f), 0.4f, false);
+					shared.neuropol.Print(shared.skramble("Copper Fern", (float)Apexhelper.clamp((t - 8.250) * 4, 0, 1)), new Vector2(Apexhelper.Resolution.X * 0.075f, Apexhelper.Resolution.Y * 0.835f), 0.4f, false);
 			}
 
 			Apexhelper.Endframe(gameTime, (float)t, shared.neuropol, showinfo);

@@ -2,7 +2,6 @@ using System;
 using Apex;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using apexvec2 = Microsoft.Xna.Framework.Vector2;
 
 namespace cyvania
 {
@@ -196,7 +195,7 @@ namespace cyvania
 				{
 					shared.neuropol.blend = SpriteBlendMode.Additive;
 					shared.neuropol.color = ptn;
-					shared.neuropol.Print(String.Format("{0:0.0000}",t), new apexvec2(0.742f * Apexhelper.Resolution.X, 0.472f * Apexhelper.Resolution.Y), 0.125f, false);
+					shared.neuropol.Print(String.Format("{0:0.0000}",t), new Vector2(0.742f * Apexhelper.Resolution.X, 0.472f * Apexhelper.Resolution.Y), 0.125f, false);
 				}
 			}
 		}
