@@ -147,7 +147,7 @@ namespace cyvania
 				rt.Get();
 				shared.rendertarget_v2c.Set();
 				shared.cross.Parameters["fade"].SetValue((float)(t+0.5)*1.5f);
-                shared.cross.Parameters["sourke2"].SetValue((Texture)shared.rendertarget_v2.rttex);
+                shared.cross.Parameters["sourke2"].SetValue(shared.rendertarget_v2.rttex);
 				shared.rendertarget_v2b.leiska.blendmode=SpriteBlendMode.None;
 				shared.rendertarget_v2b.Show(shared.cross);
 			}
@@ -156,13 +156,13 @@ namespace cyvania
 			shared.semrgbaeffect.CurrentTechnique=shared.semrgbaeffect.Techniques["sem_hue_bri2"];
 			shared.semrgbaeffect.Parameters["time"].SetValue((float)(System.Math.Sin(t*Math.PI)*0.5 + 0.5) + 2.5f );
 			shared.semrgbaeffect.Parameters["bri"].SetValue(1.5f + shared.le_random);
-			shared.semrgbaeffect.Parameters["plaa"].SetValue((Texture)shared.pattern);
+			shared.semrgbaeffect.Parameters["plaa"].SetValue(shared.pattern);
 			shared.semrgbaeffect.Parameters["dots_bri"].SetValue(1 + ease*2f);
 			shared.semrgbaeffect.Parameters["dots_size"].SetValue(38 - ease*37f);
 			shared.semrgbaeffect.Parameters["raita"].SetValue(2);
 			shared.semrgbaeffect.Parameters["biisipos"].SetValue((float)t2);
-			shared.semrgbaeffect.Parameters["biisidata"].SetValue((Texture)shared.biisidata);
-			shared.semrgbaeffect.Parameters["biisidata_pixel"].SetValue(new Vector2((float)1.0/256.0f, (float)1.0 / 256.0f));
+			shared.semrgbaeffect.Parameters["biisidata"].SetValue(shared.biisidata);
+			shared.semrgbaeffect.Parameters["biisidata_pixel"].SetValue(new Vector2(1.0f/256.0f, 1.0f / 256.0f));
 			
 
 			

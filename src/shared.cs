@@ -195,7 +195,7 @@ public static class shared
 		Vector2 noipos = new Vector2((float)rand.NextDouble(), (float)rand.NextDouble());
 		noiselayer.Parameters["noisepos"].SetValue(noipos);
 		noiselayer.Parameters["noisescale"].SetValue(new Vector2(Apexhelper.Resolution.X / 1024.0f * noi, Apexhelper.Resolution.Y / 1024.0f * noi));
-		noiselayer.Parameters["brz"].SetValue(1.0f -  (float)Apexhelper.clamp(blurrage * 0.5f, 0.0f, 1.0f) * 0.25f);
+		noiselayer.Parameters["brz"].SetValue(1.0f -  Apexhelper.clamp(blurrage * 0.5f, 0.0f, 1.0f) * 0.25f);
 		overlay.blendmode = SpriteBlendMode.AlphaBlend;
 		overlay.col = Color.White;
 		overlay.addressing = TextureAddressMode.Wrap;
@@ -277,12 +277,10 @@ public static class shared
 	{
 		if (pos < 1.0f)
 		{
-			string temp;
 			int prespos = (int)(blah.Length * pos - 1.0f);
 			char lisataan = (char)(rand.Next() % 64 + 32);
 			if (prespos < 0) prespos = 0;
-			temp = string.Format("{0}{1}", blah.Substring(0, prespos), lisataan);
-			return temp;
+			return string.Format("{0}{1}", blah.Substring(0, prespos), lisataan);
 		}
 		else return blah;
 	}

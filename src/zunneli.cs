@@ -39,7 +39,7 @@ namespace cyvania
 
             cam.Position = new Vector3((float)(Math.Sin(t*Rand.ranf()*32+g)*(0.15+wobbleamp)),
                 (float)(Math.Sin(t*Rand.ranf()*32+g)*(0.15+wobbleamp)),
-                (float)(-0.1f));
+                -0.1f);
             cam.Target = new Vector3(cam.Position.X*0.85f, cam.Position.Y*0.85f, 0f);
             float foval;
             foval = (float)Math.Pow(t/8, 1.5);

@@ -34,7 +34,7 @@ namespace Apex
             Projectionmatrix = Matrix.CreatePerspectiveFieldOfView(
                 MathHelper.ToRadians(Fov),
                 (float)Apexhelper.Graphics.Viewport.Width /
-                (float)Apexhelper.Graphics.Viewport.Height,
+                Apexhelper.Graphics.Viewport.Height,
                 Znear, Zfar);
         }
 

@@ -20,26 +20,16 @@ namespace Apex
 		{
 			byte[] b = new byte[4];
 			f.Read(b, 0, 4);
-			byte[] vv;
 			
-			vv = new byte[] { b[3], b[2], b[1], b[0] };
-			
-			int ret = BitConverter.ToInt32(vv, 0);
-
-			return ret;
+			return BitConverter.ToInt32(new byte[] { b[3], b[2], b[1], b[0] }, 0);
 		}
 		
 		public static float readFloat(FileStream f)
 		{
 			byte[] b = new byte[4];
 			f.Read(b, 0, 4);
-			byte[] vv;
 			
-			vv = new byte[] { b[3], b[2], b[1], b[0] };
-			
-			float ret = BitConverter.ToSingle(vv, 0);
-
-			return ret;
+			return BitConverter.ToSingle(new byte[] { b[3], b[2], b[1], b[0] }, 0);
 		}
 		
 		public Mesh(String filename)

@@ -22,7 +22,7 @@ namespace Apex
             if (isplaying == 0)
             {
                 cue.Play();
-                starttime = (double)ms;
+                starttime = ms;
                 isplaying += 1;
             }
 
