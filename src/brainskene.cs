@@ -16,8 +16,6 @@ namespace cyvania {
             Rendertarget rt = shared.rendertarget_v2b;
             Effect effect = shared.wobbleeffect;
 
-            float yy = (float)Math.Pow(Apexhelper.clamp((t - 7.5) * 2, 0, 1), 2);
-
             Rand.seed = 1314316576;
 
             //SCENE

@@ -174,10 +174,6 @@ namespace cyvania
 
 			if (t >= 0.25)
 			{
-				float af = (float)Apexhelper.clamp((t - 0.25)*2, 0, 1);
-				if (t > 7.5)
-					af -= (float)(t - 7.5) * 2;
-
 				float br = 0.4f - (float)Math.Pow(t * 16 % 1,2)*0.2f;
 				Color ptn = new Color((byte)(br * 255), (byte)(br * 255), (byte)(br * 255));
 

@@ -66,9 +66,8 @@ namespace cyvania
             {
                 for(int i = 0; i < 32; i++)
                 {
-                    float dist, ampa, cali;
+                    float dist, cali;
                     dist = (float)(15-(i*0.5+t*64+toffset)%16);
-                    ampa = 2.3f+wobbleamp;
                     cali = (float)Math.Pow((16-dist)/16, 0.5);
                 
                     worldmatrix = Matrix.CreateScale(new Vector3(2f*cali,2f*cali,2f*cali));
