@@ -30,15 +30,15 @@ namespace cyvania {
 
             //BRAIN
 
-            int zzat = (int)(t * 4);
-            float zza;
+            int seed = (int)(t * 4);
+            float camdist;
 
-            if ((t % 0.5) < 0.25) zza = 6.5f; else zza = 3.5f;
-            cam.Position = new Vector3((float)Math.Sin(t * Rand.ranf() * 32 + zzat + Math.Sin(t * Rand.ranf() * 16)), (float)Math.Sin(t * Rand.ranf() * 32 + zzat + Math.Sin(t * Rand.ranf() * 16)), (float)Math.Cos(t * Rand.ranf() * 32 + zzat + Math.Sin(t * Rand.ranf() * 16)));
+            if ((t % 0.5) < 0.25) camdist = 6.5f; else camdist = 3.5f;
+            cam.Position = new Vector3((float)Math.Sin(t * Rand.ranf() * 32 + seed + Math.Sin(t * Rand.ranf() * 16)), (float)Math.Sin(t * Rand.ranf() * 32 + seed + Math.Sin(t * Rand.ranf() * 16)), (float)Math.Cos(t * Rand.ranf() * 32 + seed + Math.Sin(t * Rand.ranf() * 16)));
             cam.Position.Normalize();
-            cam.Position.X *= zza;
-            cam.Position.Y *= zza;
-            cam.Position.Z *= zza;
+            cam.Position.X *= camdist;
+            cam.Position.Y *= camdist;
+            cam.Position.Z *= camdist;
             cam.Target = Vector3.Zero;
             new Vector3((float)(Math.Sin(t * Rand.ranf() * 8) * 1.5), (float)(Math.Sin(t * Rand.ranf() * 8) * 1.0), (float)(Math.Sin(t * Rand.ranf() * 8) * 1.5));
 
@@ -76,12 +76,12 @@ namespace cyvania {
             for (int i = 0; i < 8; i++) {
                 float sc2 = 0.666f;
                 worldmatrix = Matrix.CreateScale(new Vector3(sc2, sc2, sc2));
-                float yff3 = (float)t;
-                float yff4 = 7f;
+                float ts = (float)t;
+                float os = 7f;
                 worldmatrix = worldmatrix *
-                    Matrix.CreateRotationY(i * 74.54f + yff3) *
-                    Matrix.CreateRotationX(i * 34.25f + yff3) *
-                    Matrix.CreateTranslation(Rand.ranf() * yff4, Rand.ranf() * yff4, Rand.ranf() * yff4);
+                    Matrix.CreateRotationY(i * 74.54f + ts) *
+                    Matrix.CreateRotationX(i * 34.25f + ts) *
+                    Matrix.CreateTranslation(Rand.ranf() * os, Rand.ranf() * os, Rand.ranf() * os);
                 worldviewmatrix = worldmatrix * cam.Getviewmatrix();
                 worldviewprojmatrix = worldmatrix * cam.Getviewprojmatrix();
                 effect.Parameters["wobblepow"].SetValue(0.25f);
@@ -132,14 +132,14 @@ namespace cyvania {
             shared.postprocess_dof(rt, 0f, t);
 
             //kopa
-            float merk_valk = 0.5f - (float)Math.Pow(t * 16 % 1.0, 2) * 0.25f;
-            Color merkitse_valkoiseksi = new Color((byte)(merk_valk * 255), (byte)(merk_valk * 255), (byte)(merk_valk * 255));
-            shared.overlay.col = merkitse_valkoiseksi;
+            float br = 0.5f - (float)Math.Pow(t * 16 % 1.0, 2) * 0.25f;
+            Color col = new Color((byte)(br * 255), (byte)(br * 255), (byte)(br * 255));
+            shared.overlay.col = col;
             shared.overlay.blendmode = SpriteBlendMode.Additive;
             shared.overlay.Show(shared.addleiska5);
 
             shared.neuropol.blend = SpriteBlendMode.Additive;
-            shared.neuropol.color = merkitse_valkoiseksi;
+            shared.neuropol.color = col;
             shared.neuropol.Print(string.Format("{0:0.0000}", t), new Vector2(Apexhelper.Middle.X, Apexhelper.Resolution.Y * 0.90f), 0.2f, true);
         }
 
