@@ -118,11 +118,11 @@ namespace cyvania
 
 			shared.rippleball.Draw(eff);
 
-			float var;
+			float bri;
 			float dof;
 			
-			if (t < 1.0) var = (float)t;
-			else var = 1.0f;
+			if (t < 1.0) bri = (float)t;
+			else bri = 1.0f;
 			
 			if (t < 4.0) dof = (float)(4.0-t)*0.5f;
 			else
@@ -138,7 +138,7 @@ namespace cyvania
 			shared.semrgbaeffect.CurrentTechnique = shared.semrgbaeffect.Techniques["sem_hue"];
 			shared.semrgbaeffect.Parameters["time"].SetValue((float)(Math.Sin(t*Math.PI)*0.5+0.5)+2.5f);
 
-			shared.semrgbaeffect.Parameters["bri"].SetValue(var+shared.le_random);
+			shared.semrgbaeffect.Parameters["bri"].SetValue(bri+shared.le_random);
 			shared.semrgbaeffect.Parameters["plaa"].SetValue(shared.pattern);
 			shared.semrgbaeffect.Parameters["dots_bri"].SetValue(0.5f+strobe*0.5f);
 			shared.semrgbaeffect.Parameters["dots_size"].SetValue(40.0f-strobe*39.0f);
@@ -296,17 +296,17 @@ namespace cyvania
 			shared.semrgbaeffect.Parameters["biisidata"].SetValue(shared.biisidata);
 			shared.semrgbaeffect.Parameters["biisidata_pixel"].SetValue(new Vector2(1.0f/256.0f, 1.0f/256.0f));
 			
-			float var;
+			float bri;
 			float dof;
 			
-			if (t < 0.5) var = (float)(t*2.0);
-			else var = 1.0f;
+			if (t < 0.5) bri = (float)(t*2.0);
+			else bri = 1.0f;
 			
 			if (t < 4.0) dof = (float)((4.0-t)*0.25*2.0);
 			else dof = 0.0f;
 			
 			
-			shared.semrgbaeffect.Parameters["bri"].SetValue(var*0.75f+shared.le_random);
+			shared.semrgbaeffect.Parameters["bri"].SetValue(bri*0.75f+shared.le_random);
 			shared.semrgbaeffect.Parameters["plaa"].SetValue(shared.pattern);
 			shared.semrgbaeffect.Parameters["dots_bri"].SetValue(0.5f);
 			shared.semrgbaeffect.Parameters["dots_size"].SetValue(40.0f);
@@ -336,33 +336,33 @@ namespace cyvania
 				
 				if (t > 0.5)
 				{
-					byte col = (byte)(Apex.Apexhelper.clamp((3.0-t)*2.0, 0.0, 1.0)*255.0);
+					byte alpha = (byte)(Apex.Apexhelper.clamp((3.0-t)*2.0, 0.0, 1.0)*255.0);
 					
-					Color colr = new Color(128, 128, 128, col);
+					Color colr = new Color(128, 128, 128, alpha);
 					
 					for (i = 0; i < greets.Length; i++)
 					{
-						float timu = (float)(i*0.05+0.5);
+						float start = (float)(i*0.05+0.5);
 						
-						if (t >= timu)
+						if (t >= start)
 						{
 							Vector2 sz = shared.neuropol.font.MeasureString(greets[i]);
-							float tmm;
+							float pos;
 							float roy = Apex.Apexhelper.Resolution.Y*(0.15f+i*0.0315f);
 							
-							if (t < timu+0.05)
+							if (t < start+0.05)
 							{
-								tmm = Apex.Apexhelper.clamp((float)(t-timu)*20.0f, 0.0f, 1.0f);
+								pos = Apex.Apexhelper.clamp((float)(t-start)*20.0f, 0.0f, 1.0f);
 							}
 							else
 							{
-								tmm = Apex.Apexhelper.clamp((float)(t-timu)*20.0f, 1.0f, 2.0f);
+								pos = Apex.Apexhelper.clamp((float)(t-start)*20.0f, 1.0f, 2.0f);
 							}
 						
 							shared.neuropol.color = colr;
 							shared.neuropol.blend = SpriteBlendMode.Additive;
 							shared.neuropol.Print(
-								shared.skramble(greets[i], tmm),
+								shared.skramble(greets[i], pos),
 								new Vector2(Apex.Apexhelper.Resolution.X*0.92f, roy),
 								0.18f, sz);
 						
