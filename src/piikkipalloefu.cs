@@ -31,7 +31,7 @@ namespace cyvania
 			Apexhelper.Graphics.RenderState.DepthBufferEnable = true;
 			Apexhelper.Graphics.RenderState.MultiSampleAntiAlias = false;
 
-            int rt2 = (int)((t+0.25) * 2);
+            int seed = (int)((t+0.25) * 2);
 			
 			float ct;
 
@@ -43,9 +43,9 @@ namespace cyvania
 				else
 					ct = 3.5f;
 
-            if (t > 7.5) rt2 = 9168;
+            if (t > 7.5) seed = 9168;
 
-			cam.Position = new Vector3((float)(Math.Sin(t * Rand.ranf() * 8 + rt2) * ct), (float)(Math.Sin(t*Rand.ranf()*8+rt2)*ct), (float)(Math.Cos(t * Rand.ranf() * 8 + rt2) * ct));
+			cam.Position = new Vector3((float)(Math.Sin(t * Rand.ranf() * 8 + seed) * ct), (float)(Math.Sin(t*Rand.ranf()*8+seed)*ct), (float)(Math.Cos(t * Rand.ranf() * 8 + seed) * ct));
 			cam.Target = Vector3.Zero;
 			cam.Fov=40 + ease*50.0f;
 			cam.Znear=0.1f;
@@ -175,7 +175,7 @@ namespace cyvania
 			if (t >= 0.25)
 			{
 				float br = 0.4f - (float)Math.Pow(t * 16 % 1,2)*0.2f;
-				Color ptn = new Color((byte)(br * 255), (byte)(br * 255), (byte)(br * 255));
+				Color cl = new Color((byte)(br * 255), (byte)(br * 255), (byte)(br * 255));
 
 				float f1 = (float)Apexhelper.clamp(t - 0.25, 0, 1);
 				float f2 =(float) Apexhelper.clamp((t - 7.000)*2, 0, 1);
@@ -190,7 +190,7 @@ namespace cyvania
 				if (t >= 0.5 && t < 7.25)
 				{
 					shared.neuropol.blend = SpriteBlendMode.Additive;
-					shared.neuropol.color = ptn;
+					shared.neuropol.color = cl;
 					shared.neuropol.Print(String.Format("{0:0.0000}",t), new Vector2(0.742f * Apexhelper.Resolution.X, 0.472f * Apexhelper.Resolution.Y), 0.125f, false);
 				}
 			}

@@ -87,11 +87,11 @@ namespace cyvania
             {
                 float r = 1f;
                 Vector3 repos = new Vector3(Rand.ranf()*ampa, Rand.ranf()*ampa, Rand.ranf()*ampa);
-                float distanta = Vector3.Distance(repos, cam.Position);
+                float distance = Vector3.Distance(repos, cam.Position);
                 Vector3 suunta = Vector3.Subtract(repos, cam.Position);
 
-                if (distanta < 2)
-                    repos = repos+(float)(Math.Pow((2-distanta)*0.5,1.5)*2)*suunta;
+                if (distance < 2)
+                    repos = repos+(float)(Math.Pow((2-distance)*0.5,1.5)*2)*suunta;
                 
                 worldmatrix = Matrix.CreateScale(new Vector3(0.5f*r,0.5f*r,0.5f*r));
                 worldmatrix *= Matrix.CreateRotationX(Rand.ranf()*90+(float)(t*Rand.ranf())) *

@@ -114,13 +114,13 @@ namespace cyvania
             shared.postprocess_dof(rendertarget, dof, t);
 
             float br = 0.4f-(float)Math.Pow((t*16)%1,2)*0.2f;
-            float raja1 = (float)Apexhelper.clamp(t*2, 0,1);
-            Color cl = new Color((byte)(br*raja1*255),(byte)(br*raja1*255),(byte)(br*raja1*255));
-            float raja2 = (float)Apexhelper.clamp(t*2,0,1);
-            float raja3 = 0f;
+            float fade = (float)Apexhelper.clamp(t*2, 0,1);
+            Color cl = new Color((byte)(br*fade*255),(byte)(br*fade*255),(byte)(br*fade*255));
+            float raja1 = (float)Apexhelper.clamp(t*2,0,1);
+            float raja2 = 0f;
 
-            shared.leiskafx.Parameters["raja1"].SetValue(raja2);
-            shared.leiskafx.Parameters["raja2"].SetValue(raja3);
+            shared.leiskafx.Parameters["raja1"].SetValue(raja1);
+            shared.leiskafx.Parameters["raja2"].SetValue(raja2);
             shared.leiskafx.Parameters["br"].SetValue(br);
 
             shared.overlay.col = Color.White;
