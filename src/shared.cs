@@ -203,15 +203,15 @@ public static class shared
 		
 		// add target
 		
-		int dogree = 6;
+		int degree = 6;
 		
 		rtarr_rgba.leiska.blendmode = SpriteBlendMode.Additive;
 		glow.Parameters["minus"].SetValue(glowminus);
 		glow.Parameters["mult"].SetValue(glowmult + le_random);
-		glow.Parameters["ypixel"].SetValue(blurvalues[dogree] / Apexhelper.GDM.PreferredBackBufferWidth);
-		glow.Parameters["xpixel"].SetValue(blurvalues[dogree] / Apexhelper.GDM.PreferredBackBufferHeight);
+		glow.Parameters["ypixel"].SetValue(blurvalues[degree] / Apexhelper.GDM.PreferredBackBufferWidth);
+		glow.Parameters["xpixel"].SetValue(blurvalues[degree] / Apexhelper.GDM.PreferredBackBufferHeight);
 		glow.Parameters["blur"].SetValue(0.5f);
-		rtarr_rgba.Show(dogree, glow);
+		rtarr_rgba.Show(degree, glow);
 	}
 	
 	public static void postprocess_dof_far(Rendertarget fx_rt)
@@ -262,27 +262,27 @@ public static class shared
 		
 		// add target
 		
-		int dogree = 6;
+		int degree = 6;
 		
 		rtarr_rgba.leiska.blendmode = SpriteBlendMode.Additive;
 		glow.Parameters["minus"].SetValue(glowminus);
 		glow.Parameters["mult"].SetValue(glowmult + le_random);
-		glow.Parameters["ypixel"].SetValue(blurvalues[dogree] / Apexhelper.GDM.PreferredBackBufferWidth);
-		glow.Parameters["xpixel"].SetValue(blurvalues[dogree] / Apexhelper.GDM.PreferredBackBufferHeight);
+		glow.Parameters["ypixel"].SetValue(blurvalues[degree] / Apexhelper.GDM.PreferredBackBufferWidth);
+		glow.Parameters["xpixel"].SetValue(blurvalues[degree] / Apexhelper.GDM.PreferredBackBufferHeight);
 		glow.Parameters["blur"].SetValue(0.5f);
-		rtarr_rgba.Show(dogree, glow);
+		rtarr_rgba.Show(degree, glow);
 	}
 	
-	public static string skramble(string blah, float pos)
+	public static string skramble(string str, float pos)
 	{
 		if (pos < 1.0f)
 		{
-			int prespos = (int)(blah.Length * pos - 1.0f);
+			int prespos = (int)(str.Length * pos - 1.0f);
 			char lisataan = (char)(rand.Next() % 64 + 32);
 			if (prespos < 0) prespos = 0;
-			return string.Format("{0}{1}", blah.Substring(0, prespos), lisataan);
+			return string.Format("{0}{1}", str.Substring(0, prespos), lisataan);
 		}
-		else return blah;
+		else return str;
 	}
 }
 }
