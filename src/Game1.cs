@@ -110,11 +110,11 @@ namespace cyvania
 			else
 				alpha = (float)(43.5 - t);
 			
-			Color neukala;
+			Color col;
 
-			neukala = new Color(255, 255, 255,(byte)((alpha*192)));
+			col = new Color(255, 255, 255,(byte)((alpha*192)));
 
-			shared.neuropol.color = neukala;			
+			shared.neuropol.color = col;			
 
 			if (kooditila == 1)
 			{
@@ -127,7 +127,7 @@ namespace cyvania
 			}
 			
 			shared.neuropol.color=Color.White;
-			shared.overlay.col = neukala;
+			shared.overlay.col = col;
 			shared.overlay.blendmode = SpriteBlendMode.AlphaBlend;
 			if (kooditila == 1) shared.overlay.Show(shared.hud); else shared.overlay.Show(shared.hud2);
 		}
@@ -141,16 +141,16 @@ namespace cyvania
 				int i = 0;
 				int r;
 
-				int ergo;
+				int efu;
 				int moi;
 				efutab = new int[400];
 				moitab = new int[400];
 				while (i < 400 - 4)
 				{
 					r = Rand.rand() & 3;
-					ergo = Rand.rand() % 6;
+					efu = Rand.rand() % 6;
 					for (int j = 0; j < r; j++)
-						efutab[i + j] = ergo;
+						efutab[i + j] = efu;
 					i += r;
 				}
 				i = 0;
@@ -167,20 +167,20 @@ namespace cyvania
 
 				shared.le_random = (float)(Math.Pow(Math.Cos(t*Math.PI*8.0)*0.5+0.5,2)-0.1)*3.0f;
 
-				float ezt = (float)t+shared.le_random*0.2f + efu;
+				float efutime = (float)t+shared.le_random*0.2f + efu;
 				if (efu == 0)
-					zunneli.Draw(ezt % 2f+1, t);
+					zunneli.Draw(efutime % 2f+1, t);
 				else
 					if (efu == 1)
-						piikkipalloefu.Draw(ezt % 6f+1, t );
+						piikkipalloefu.Draw(efutime % 6f+1, t );
 					else if (efu == 2)
-						neuronskene.Draw(ezt % 4f+4, t );
+						neuronskene.Draw(efutime % 4f+4, t );
 					else if (efu == 3)
-						neuronskene.Draw2(ezt % 3f+4, t);
+						neuronskene.Draw2(efutime % 3f+4, t);
 					else if (efu == 4)
-						piikkiskene.Draw(ezt % 4f, t, false);
+						piikkiskene.Draw(efutime % 4f, t, false);
 					else
-						piikkiskene.Draw(ezt % 4f+6, t, true);
+						piikkiskene.Draw(efutime % 4f+6, t, true);
 			}
 		}
 
