@@ -108,7 +108,7 @@ namespace cyvania
 			else if (t<42.5)
 				alpha = 1f;
 			else
-				alpha = (float)(43.5 - t);
+				alpha = (float)(songend - t);
 			
 			Color col;
 
